@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Assembler.Resources;
-using Assembler.Model;
 
 namespace Assembler.Controller
 {
