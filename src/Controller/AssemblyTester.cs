@@ -319,8 +319,8 @@ namespace Assembler.Controller
             {
                 case Operation.Sum:
                     result = froma + fromb;
-                    // 0xFFFF + 2 = 65537 sets carry and stores 1.
-                    LastCo = result > max;
+                    // 0xFFFF + 1 = 65536 sets carry and stores 0.
+                    LastCo = result >= max;
                     break;
                 case Operation.Sub:
                     result = froma - fromb;
