@@ -19,9 +19,10 @@ namespace AssemblerDll
         public string Write(string path, string extension, LinkedList<Base> codelist, int bits, int rombits)
         {
             // Un programa que no cabe en la ROM no se escribe
-            if (codelist.Count > (1L << rombits))
+            long romsize = 1L << rombits;
+            if (codelist.Count > romsize)
             {
-                throw new InvalidOperationException("Error - El programa ocupa " + codelist.Count + " direcciones y la ROM solo tiene " + (1L << rombits) + ".");
+                throw new InvalidOperationException("Error - El programa ocupa " + codelist.Count + " direcciones y la ROM solo tiene " + romsize + ".");
             }
 
             string digits = "X" + (bits + 14 + 3) / 4;
