@@ -86,6 +86,16 @@ namespace Assembler.Tests
             Assert.Equal(new[] { expected }, errors);
         }
 
+        [Fact]
+        public void ReadFileTurnsATabInAStringIntoASpace()
+        {
+            List<string> errors = new List<string>();
+            MyAssembler assembler = Read(Source("DATA:", "s \"a\tb\"", "CODE:"), errors);
+            Assert.Empty(errors);
+            // Un carácter por celda y un 0 al final; el valor de cada celda va en la instrucción par
+            Assert.Equal(new[] { 'a', ' ', 'b', 0 }, assembler.Reader.code.codelist.Take(8).Where((c, i) => i % 2 == 0).Select(c => c.literal));
+        }
+
         [Theory]
         [InlineData("101b", 5)]
         [InlineData("0Ah", 10)]

@@ -73,11 +73,12 @@ namespace Assembler.Controller
             line = rxstartspace.Replace(line, "");
             line = rxendspace.Replace(line, "");
             
-            if(rxstring.IsMatch(line))
+            if(substring != null && rxstring.IsMatch(line))
             {
                 // The collapsed literal content is swapped back for the content captured before
-                // normalization.
-                line = Regex.Replace(line, Regex.Escape(rxstring.Match(line).Groups[2].Value), substring);
+                // normalization, "$" doubled so it is taken as written. A literal that matches only
+                // after normalization (a tab inside it) keeps its normalized form.
+                line = Regex.Replace(line, Regex.Escape(rxstring.Match(line).Groups[2].Value), substring.Replace("$", "$$"));
             }
 
             return lines.Length > 1 ? lines[1] : null;
