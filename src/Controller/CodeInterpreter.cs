@@ -362,7 +362,7 @@ namespace Assembler.Controller
         // Funcione para sumar y operaciones binarias
         void AddCode(string args, Code.Enums.Operation operation)
         {
-            if (rxsingle.IsMatch(args) || rxdual.IsMatch(args))
+            if (rxparentesis.IsMatch(args) || rxdual.IsMatch(args))
             {
                 // Objeto donde se guarda lo que hay dentro del paréntesis o la primera parte del argumento
                 Match m = null;
