@@ -378,9 +378,10 @@ namespace Assembler.Controller
                 case Objetive.None:
                     break;
             }
-            // The unwrapped result is kept so jumps can see its sign: 3 - 5 stores 65534 but
-            // LastResult is -2, so Lower is taken.
-            LastResult = result;
+            // A negative result is kept unwrapped so jumps can see its sign: 3 - 5 stores 65534
+            // but LastResult is -2, so Lower is taken. A carry out keeps the stored word:
+            // 0xFFFF + 1 stores 0, so Equal is taken.
+            LastResult = result >= max ? res : result;
             PC++;
         }
 
