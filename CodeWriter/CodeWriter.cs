@@ -22,7 +22,7 @@ namespace AssemblerDll
             long romsize = 1L << rombits;
             if (codelist.Count > romsize)
             {
-                throw new InvalidOperationException("Error - El programa ocupa " + codelist.Count + " direcciones y la ROM solo tiene " + romsize + ".");
+                throw new InvalidOperationException("El programa ocupa " + codelist.Count + " direcciones y la ROM solo tiene " + romsize + ".");
             }
 
             string digits = "X" + (bits + 14 + 3) / 4;

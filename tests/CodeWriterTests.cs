@@ -36,7 +36,7 @@ namespace Assembler.Tests
             MyAssembler assembler = ReaderTests.Read(source, errors);
 
             Assert.Null(assembler.Assemble(source, ".assembled", 16, 2));
-            Assert.Equal(new[] { "Error - CodeWriter.dll no es un assembly" }, errors);
+            Assert.Equal(new[] { "Error - CodeWriter.dll: El programa ocupa 7 direcciones y la ROM solo tiene 4." }, errors);
             Assert.False(File.Exists(Path.ChangeExtension(source, ".assembled")));
         }
     }

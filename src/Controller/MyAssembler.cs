@@ -85,9 +85,9 @@ namespace Assembler.Controller
                             {
                                 // Si es valida crea como una variable del tipo IcodeWriter y llama a la función write con los parámetros marcados
                                 ICodeWriter dllClass = Activator.CreateInstance(type) as ICodeWriter;
-                                // The writer receives the live instruction list, not a copy. Any
-                                // exception thrown inside Write is caught below and reported as
-                                // the same load error.
+                                // The writer receives the live instruction list, not a copy. An
+                                // exception thrown inside Write is caught below and reported with
+                                // its message.
                                 return dllClass.Write(path, extension, Reader.code.codelist, bits, rombits);
                             }
                             else
@@ -101,9 +101,13 @@ namespace Assembler.Controller
                         }
                     }
                 }
-                catch (Exception)
+                catch (BadImageFormatException)
                 {
                     ReportError("Error - CodeWriter.dll no es un assembly");
+                }
+                catch (Exception e)
+                {
+                    ReportError("Error - CodeWriter.dll: " + e.Message);
                 }
             }
             else
