@@ -75,7 +75,11 @@ namespace Assembler
         private void FileDragDrop(object sender, DragEventArgs e)
         {
             // Only the first dropped file is loaded. The path is made absolute before the
-            // extension check.
+            // extension check. A drop of anything but files is ignored.
+            if (!e.Data.GetDataPresent(DataFormats.FileDrop))
+            {
+                return;
+            }
             string file = Path.GetFullPath(((string[])e.Data.GetData(DataFormats.FileDrop))[0]);
             bool test = false;
             // A running test is stopped, the file is reloaded, and the test is started again on
@@ -93,8 +97,8 @@ namespace Assembler
         }
 
         /// <summary>
-        /// Every argument except "contextmenu" is taken as a source path, loaded and assembled in
-        /// turn. When any argument is present, the application then shuts down.
+        /// Every argument except "contextmenu" is taken as a source path, loaded and, if it loads,
+        /// assembled in turn. When any argument is present, the application then shuts down.
         /// </summary>
         private void ProssesArgs()
         {
@@ -111,7 +115,12 @@ namespace Assembler
                         break;
                     default:
                         LoadAssembly(Path.GetFullPath(arg));
-                        AssemblyClick(null, null);
+                        // A file that failed to load leaves filepath unchanged and is not
+                        // assembled.
+                        if (filepath == Path.GetFullPath(arg))
+                        {
+                            AssemblyClick(null, null);
+                        }
                         break;
                 }
             }
@@ -383,6 +392,7 @@ namespace Assembler
                 if (NextCode != null)
                 {
                     NextCode.FontWeight = FontWeights.Regular;
+                    NextCode.FontStyle = FontStyles.Normal;
                 }
                 // PC ends past the last row when a test runs off the end of the program; no row is
                 // marked then.
