@@ -99,20 +99,20 @@ namespace Assembler.Controller
         /// </summary>
         internal void Start(LinkedList<Base> codelist)
         {
-            var dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\IO.dll";
-            if (File.Exists(dir))
+            var dllpath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\IO.dll";
+            if (File.Exists(dllpath))
             {
                 try
                 {
-                    var IODll = System.Reflection.Assembly.LoadFile(Path.GetFullPath(dir));
+                    var IODll = Assembly.LoadFile(Path.GetFullPath(dllpath));
                     if (IODll != null)
                     {
-                        var myClassType = IODll.GetType("AssemblerDll.IO");
-                        if (myClassType != null)
+                        var type = IODll.GetType("AssemblerDll.IO");
+                        if (type != null)
                         {
-                            if (typeof(IIO).IsAssignableFrom(myClassType))
+                            if (typeof(IIO).IsAssignableFrom(type))
                             {
-                                IO = Activator.CreateInstance(myClassType) as IIO;
+                                IO = Activator.CreateInstance(type) as IIO;
                                 Input += IO.Input;
                                 OutPut += IO.Output;
                             }

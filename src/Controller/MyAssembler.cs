@@ -28,7 +28,7 @@ namespace Assembler.Controller
             // Limpia todos loa objetos que ha ido creando anteriormente
             Clear();
             // Línea empieza en 1 por lo recomendado en el editor, y además no queda más normal.
-            int l = 1;
+            int linenumber = 1;
             // Lee el fichero recomendado relativo a la codificación de texto en el fichero en UTF-8
             using (StreamReader sr = new StreamReader(path, Encoding.UTF8, true))
             {
@@ -37,8 +37,8 @@ namespace Assembler.Controller
                 while (!sr.EndOfStream)
                 {
                     // Llama a la función ProcessLine del AssemblerReader con la línea y su valor a para que la analice
-                    Reader.ProcessLine(sr.ReadLine(), l);
-                    l++;
+                    Reader.ProcessLine(sr.ReadLine(), linenumber);
+                    linenumber++;
                 }
             }
             // Una vez el lector se acaba, saca el fichero
@@ -57,16 +57,16 @@ namespace Assembler.Controller
         internal string Assemble(string path, string extension, int bits, int rombits)
         {
             // Nombre de la dll en el dll
-            string a = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\CodeWriter.dll";
+            string dllpath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\CodeWriter.dll";
 
             // Compruba que exisga
-            if (File.Exists(a))
+            if (File.Exists(dllpath))
             {
                 // Try carga la dll para evitar los errores de fichero invalido
                 try
                 {
                     // Carga la dll
-                    Assembly assembly = Assembly.LoadFile(System.IO.Path.GetFullPath(a));
+                    Assembly assembly = Assembly.LoadFile(Path.GetFullPath(dllpath));
 
                     // Comprueba que es un Assembly
                     if (assembly != null)
