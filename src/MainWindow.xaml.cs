@@ -124,7 +124,7 @@ namespace Assembler
                         break;
                 }
             }
-            System.Windows.Application.Current.Shutdown();
+            Application.Current.Shutdown();
         }
 
         /// <summary>
