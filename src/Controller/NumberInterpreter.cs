@@ -59,7 +59,7 @@ namespace Assembler.Controller
 
         private int DecodeChar(string p)
         {
-            return (Int32)p[0];
+            return p[0];
         }
     }
 }
