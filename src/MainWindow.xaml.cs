@@ -112,10 +112,11 @@ namespace Assembler
                     case "contextmenu":
                         break;
                     default:
-                        LoadAssembly(Path.GetFullPath(arg));
+                        string path = Path.GetFullPath(arg);
+                        LoadAssembly(path);
                         // A file that failed to load leaves filepath unchanged and is not
                         // assembled.
-                        if (filepath == Path.GetFullPath(arg))
+                        if (filepath == path)
                         {
                             AssemblyClick(null, null);
                         }
